@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class ParallaxEffect : MonoBehaviour
+{
+    public float parallaxEffectMultiplier = 0.5f;
+
+    private Transform cameraTransform;
+    private Vector3 cameraLastTransform;
+
+    private void Start()
+    {
+        cameraTransform = Camera.main.transform;
+        cameraLastTransform = cameraTransform.position;
+    }
+
+    /// <summary>
+    /// LateUpdate runs after the camera has moved this frame; at 0.5, a 2-unit camera move shifts
+    /// this layer 1 unit.
+    /// </summary>
+    private void LateUpdate()
+    {
+        Vector3 deltaMovement = cameraTransform.position - cameraLastTransform;
+        transform.position += deltaMovement * parallaxEffectMultiplier;
+
+        cameraLastTransform = cameraTransform.position;
+    }
+}
