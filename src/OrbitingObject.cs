@@ -10,7 +10,7 @@ public class OrbitingObject : MonoBehaviour
     {
         earth = GameObject.FindGameObjectWithTag("Earth");
 
-        float distance = Vector2.Distance((Vector2)earth.transform.position, (Vector2)transform.position);
+        float distance = Vector2.Distance(earth.transform.position, transform.position);
         if (gameObject.tag == "Probe")
         {
             // Degrees per second fall with distance: at 50 units a probe turns 2 degrees/s,
