@@ -5,12 +5,12 @@ public class ParallaxEffect : MonoBehaviour
     public float parallaxEffectMultiplier = 0.5f;
 
     private Transform cameraTransform;
-    private Vector3 cameraLastTransform;
+    private Vector3 cameraLastPosition;
 
     private void Start()
     {
         cameraTransform = Camera.main.transform;
-        cameraLastTransform = cameraTransform.position;
+        cameraLastPosition = cameraTransform.position;
     }
 
     /// <summary>
@@ -19,9 +19,9 @@ public class ParallaxEffect : MonoBehaviour
     /// </summary>
     private void LateUpdate()
     {
-        Vector3 deltaMovement = cameraTransform.position - cameraLastTransform;
+        Vector3 deltaMovement = cameraTransform.position - cameraLastPosition;
         transform.position += deltaMovement * parallaxEffectMultiplier;
 
-        cameraLastTransform = cameraTransform.position;
+        cameraLastPosition = cameraTransform.position;
     }
 }
