@@ -21,17 +21,17 @@ public class OrbitalGravityObject : MonoBehaviour
     {
         foreach (GameObject affectedObject in objectsAffectedByGravity)
         {
-            Rigidbody2D rigidbodyPF = affectedObject.GetComponent<Rigidbody2D>();
+            Rigidbody2D affectedRigidbody = affectedObject.GetComponent<Rigidbody2D>();
 
             // Points from the affected body toward this one, so the force attracts.
-            Vector2 forceDirection = rb.position - rigidbodyPF.position;
+            Vector2 forceDirection = rb.position - affectedRigidbody.position;
 
             distanceFromEarth = forceDirection.magnitude; /*calculate force of gravity, force of gravity = mass1 * mass2 / (distance between the masses) ^ 2*/
             // Inverse square: scale 1, masses 1 and 100, distance 10 gives force 1; distance 20
             // gives 0.25.
-            float forceMagnitude = (gravityScale * (rigidbodyPF.mass * earthMass)) / Mathf.Pow(distanceFromEarth, 2); /*gravity scale is used to controll strength of gravity close to the planet*/
+            float forceMagnitude = (gravityScale * (affectedRigidbody.mass * earthMass)) / Mathf.Pow(distanceFromEarth, 2); /*gravity scale is used to controll strength of gravity close to the planet*/
             Vector2 gravityForce = forceDirection.normalized * forceMagnitude; /*use force to push player toward the planet*/
-            rigidbodyPF.AddForce(gravityForce);
+            affectedRigidbody.AddForce(gravityForce);
         }
     }
 }
