@@ -6,12 +6,12 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// The jobs, through the example's scenes, driven as the example drives them.
-public class JobTests
+// The game, through the example's scenes, driven as the example drives them.
+public class GameTests
 {
     readonly StringWriter log = new StringWriter();
 
-    public JobTests()
+    public GameTests()
     {
         Engine.Reset();
         Random.InitState(3);
