@@ -143,9 +143,9 @@ public static class Scenes
 {
     public static void Menu()
     {
-        GameObject player = new GameObject("MusicPlayer");
-        AudioSource source = player.AddComponent<AudioSource>();
-        MusicManager music = player.AddComponent<MusicManager>();
+        GameObject musicPlayer = new GameObject("MusicPlayer");
+        AudioSource source = musicPlayer.AddComponent<AudioSource>();
+        MusicManager music = musicPlayer.AddComponent<MusicManager>();
         music.introMusic = Clip("intro");
         music.introNoBuild = Clip("introNoBuild");
         music.gameplayMusic = Clip("gameplay");
